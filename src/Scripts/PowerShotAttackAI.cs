@@ -1,0 +1,47 @@
+using UnityEngine;
+
+public class PowerShotAttackAI : MonoBehaviour
+{
+    public AudioClip LootBoxDamage;
+    public AudioClip BigLootBoxDamage;
+    public AudioClip EnemyHurt;
+
+    private void OnTriggerEnter2D(Collider2D collision)
+    {
+        if (collision.gameObject.tag == "LootBox")
+        {
+            SoundFXManager.instance.PlaySoundFXClip(LootBoxDamage, transform, 1.5f);
+            BarrelAI ennemy = collision.gameObject.GetComponent<BarrelAI>();
+            ennemy.health -= AttackController.ShotDamage * Movement.crit();
+            Debug.Log(ennemy.health);
+            StartCoroutine(Movement.DamageTaken(collision.gameObject));
+        }
+        else if (collision.gameObject.tag == "BigLootBox")
+        {
+            SoundFXManager.instance.PlaySoundFXClip(BigLootBoxDamage, transform, 0.5f);
+            RareBarrelAI ennemy = collision.gameObject.GetComponent<RareBarrelAI>();
+            ennemy.health -= AttackController.ShotDamage * Movement.crit();
+            Debug.Log(ennemy.health);
+            StartCoroutine(Movement.DamageTaken(collision.gameObject));
+        }
+        else if (collision.gameObject.tag == "Enemy")
+        {
+            SoundFXManager.instance.PlaySoundFXClip(EnemyHurt, transform, 0.1f);
+            BroccoliAI ennemy = collision.gameObject.GetComponent<BroccoliAI>();
+            ennemy.health -= AttackController.ShotDamage * Movement.crit();
+            StartCoroutine(Movement.DamageTaken(collision.gameObject));
+        }
+        else if (collision.gameObject.tag == "SmallEnemy")
+        {
+            TofuAI ennemy = collision.gameObject.GetComponent<TofuAI>();
+            ennemy.health -= AttackController.ShotDamage * Movement.crit();
+            StartCoroutine(Movement.DamageTaken(collision.gameObject));
+        }
+        else if (collision.gameObject.tag == "BigEnemy")
+        {
+            CarrotAI ennemy = collision.gameObject.GetComponent<CarrotAI>();
+            ennemy.health -= AttackController.OrbitDamage * Movement.crit();
+            StartCoroutine(Movement.DamageTaken(collision.gameObject));
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ParticleManager : MonoBehaviour
+{
+    void Start()
+    {
+    }
+    void Update()
+    {
+    }
+}
