@@ -144,7 +144,7 @@ public class Movement : MonoBehaviour
         int UpgradeType=0;
         while (true)
         {
-            UpgCat = UnityEngine.Random.Range(1,3);
+            UpgCat = UnityEngine.Random.Range(1,8);
             if (UpgCat==1)
             {
                 UpgradeType = UnityEngine.Random.Range(1,8);
