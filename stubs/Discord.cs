@@ -7,14 +7,12 @@ namespace Discord
 {
     public enum CreateFlags
     {
-        Default = 0,
-        NoRequireDiscord = 1
+        Default = 0
     }
 
     public enum Result
     {
-        Ok = 0,
-        ServiceUnavailable = 1
+        Ok = 0
     }
 
     public struct Activity

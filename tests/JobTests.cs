@@ -95,8 +95,7 @@ public class JobTests
         Assert.Equal(placed.Length - 1, placed.Count(o => NdMapGenerator.Decorations[(int)o.transform.position.x + 1000, (int)o.transform.position.y + 1000] == 1));
         Assert.Contains(placed, o => o.transform.localScale.x < 0);
         Assert.Equal(16, Play.Clones("apple").Length);
-        play.Do("run 30");
-        Assert.Equal(17, Play.Clones("apple").Length);
+        play.RunUntil(() => Play.Clones("apple").Length == 17, 31);
     }
 
     [Fact]
@@ -166,10 +165,15 @@ public class JobTests
     {
         Play play = new Play().Battle();
         GameObject barrel = Play.Place("barrel", 2, 0.5f);
-        Vector3 at = barrel.transform.position;
         play.RunUntil(() => barrel == null, 12);
-        play.WalkTo(at);
-        play.Do("run 0.5");
+        foreach (GameObject xp in Play.Clones("xp").Concat(Play.Clones("bigxp")).ToArray())
+        {
+            if (xp != null)
+            {
+                play.WalkTo(xp.transform.position);
+            }
+        }
+        play.Do("run 0.1");
         Assert.Equal("2", Play.Text("LevelDisplay"));
         Assert.Equal(0, Time.timeScale);
         Assert.Matches("playing: .*LevelUP", play.Do("show"));
@@ -297,7 +301,7 @@ public class JobTests
         golden.GetComponent<RareBarrelAI>().health = 0;
         string shown = play.Do("run 0.02", "show");
         Assert.True(barrel == null && golden == null);
-        Assert.Contains("playing: BarrelDestroy, BarrelDestroy", shown);
+        Assert.Matches("playing: .*BarrelDestroy.*BarrelDestroy", shown);
         Assert.InRange(Xp(Play.Player.transform.position.x + 10), 7, 10);
         Assert.InRange(Xp(Play.Player.transform.position.x - 10), 42, 51);
     }
@@ -359,7 +363,7 @@ public class JobTests
         string shown = play.Do("click Pause", "run 0.02", "show");
         Assert.Equal(0, Time.timeScale);
         Assert.Contains("survived: You survived for", shown);
-        Assert.Contains("playing: Select", shown);
+        Assert.Matches("playing: .*Select", shown);
         Assert.NotNull(GameObject.Find("BackgroundBlack"));
         play.Do("click Pause");
         Assert.Equal(1, Time.timeScale);

@@ -35,14 +35,11 @@ namespace UnityEngine
 
     public enum CollisionDetectionMode
     {
-        Discrete,
-        Continuous,
         ContinuousDynamic
     }
 
     public enum RigidbodyInterpolation
     {
-        None,
         Interpolate
     }
 
