@@ -13,12 +13,7 @@ public class JobTests
     {
         Play play = new Play();
         Assert.Contains("buttons: Play, UpdateInfo, Exit", play.Do("show"));
-        play.Battle("Speed", "Speed", "Speed");
-        Movement.defence = 1000;
-        play.RunUntil(() => EnemyManager.waves == 3, 10);
-        Movement.defence = 0;
-        Movement.TakeDamage(1000);
-        string shown = play.Do("run 0.1", "show");
+        string shown = play.DieAtWave(3);
         Assert.Contains("scene: Main Screen", shown);
         Assert.Contains("survived: You survived for " + TimeManager.ActualTime + " seconds and 2 waves", shown);
         Assert.Contains("gamestart: Start new adventure", shown);

@@ -56,6 +56,17 @@ public class Play
         return this;
     }
 
+    // With 2 s waves, lives until the given wave has come, then dies; returns the main screen that follows
+    public string DieAtWave(int wave)
+    {
+        Battle("Speed", "Speed", "Speed");
+        Movement.defence = 1000;
+        RunUntil(() => EnemyManager.waves == wave, 10);
+        Movement.defence = 0;
+        Movement.TakeDamage(1000);
+        return Do("run 0.1", "show");
+    }
+
     public static string Scene
     {
         get { return SceneManager.GetActiveScene().name; }

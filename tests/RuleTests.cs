@@ -147,12 +147,7 @@ public class RuleTests
     {
         Play play = new Play();
         PlayerPrefs.SetInt("highscore", 5);
-        play.Battle("Speed", "Speed", "Speed");
-        Movement.defence = 1000;
-        play.RunUntil(() => EnemyManager.waves == 2, 10);
-        Movement.defence = 0;
-        Movement.TakeDamage(1000);
-        string shown = play.Do("run 0.1", "show");
+        string shown = play.DieAtWave(2);
         Assert.Contains(" seconds and 1 wave\n", shown);
         Assert.Contains("hiscore: High Score: 5 waves", shown);
     }
