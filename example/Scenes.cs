@@ -71,14 +71,14 @@ public static class Scenes
         Transform prefabs = Make("Prefabs", null, false).transform;
         // The player first: its Start marks the player's cells before the map fills
         GameObject player = Make("Player", null, true, "Player");
-        Circle(player, 0.5f, false, 0);
+        Circle(player, 0.5f, false);
         Movement movement = Add<Movement>(player);
         foreach (string name in new[] { "xp", "bigxp" })
         {
             GameObject xp = Make(name);
             xp.transform.position = new Vector3(300, 300, 0);
             Add<XpAI>(xp).player = player;
-            Circle(xp, 0.3f, true, 0);
+            Circle(xp, 0.3f, true);
         }
 
         AttackController attacks = Add<AttackController>(Make("AttackController"));
@@ -86,13 +86,13 @@ public static class Scenes
         attacks.Orb1 = Orb("Orb1", true, new Vector2(0, 2));
         attacks.Orb2 = Orb("Orb2", false, new Vector2(0, 2), new Vector2(0, -2));
         attacks.Orb3 = Orb("Orb3", false, new Vector2(0, 2), new Vector2(1.73f, -1), new Vector2(-1.73f, -1));
-        attacks.dagger = Circle(Make("dagger", prefabs), 0.3f, true, 0);
+        attacks.dagger = Circle(Make("dagger", prefabs), 0.3f, true);
         Add<DaggerAttackAI>(attacks.dagger);
-        attacks.shot = Circle(Make("shot", prefabs), 0.5f, true, 0);
+        attacks.shot = Circle(Make("shot", prefabs), 0.5f, true);
         Add<PowerShotAttackAI>(attacks.shot);
-        attacks.LavaRain = Circle(Make("LavaRain", prefabs), 0.3f, true, 0);
+        attacks.LavaRain = Circle(Make("LavaRain", prefabs), 0.3f, true);
         Add<LavaRainAttackAI>(attacks.LavaRain);
-        attacks.pulse = Circle(Make("pulse", null, false), 2.5f, true, 0);
+        attacks.pulse = Circle(Make("pulse", null, false), 2.5f, true);
         Add<FirePulseAI>(attacks.pulse).player = player;
 
         GameObject black = Make("BackgroundBlack", null, false);
@@ -167,13 +167,13 @@ public static class Scenes
         {
             typeof(NdMapGenerator).GetField(name).SetValue(map, Make(name, prefabs));
         }
-        map.barrel = Circle(Make("barrel", prefabs, true, "LootBox"), 0.5f, false, 0);
+        map.barrel = Circle(Make("barrel", prefabs, true, "LootBox"), 0.5f, false);
         Add<BarrelAI>(map.barrel);
         Add<Renderer>(map.barrel);
-        map.barrel2 = Circle(Make("barrel2", prefabs, true, "BigLootBox"), 0.5f, false, 0);
+        map.barrel2 = Circle(Make("barrel2", prefabs, true, "BigLootBox"), 0.5f, false);
         Add<RareBarrelAI>(map.barrel2);
         Add<Renderer>(map.barrel2);
-        map.apple = Circle(Make("apple", prefabs), 0.4f, false, 0);
+        map.apple = Circle(Make("apple", prefabs), 0.4f, false);
         Add<AppleAI>(map.apple);
 
         SoundFXManager sound = Add<SoundFXManager>(Make("SoundFXManager"));
@@ -220,7 +220,7 @@ public static class Scenes
         Add<MeleeFollow>(enemy).player = player;
         Add<Rotation>(enemy).player = player;
         Add<T>(enemy);
-        Circle(enemy, 0.5f, false, 0);
+        Circle(enemy, 0.5f, false);
         Add<Renderer>(enemy);
         return enemy;
     }
@@ -248,12 +248,11 @@ public static class Scenes
         return component;
     }
 
-    static GameObject Circle(GameObject target, float radius, bool trigger, float offsetY)
+    static GameObject Circle(GameObject target, float radius, bool trigger)
     {
         CircleCollider2D collider = target.AddComponent<CircleCollider2D>();
         collider.radius = radius;
         collider.isTrigger = trigger;
-        collider.offset = new Vector2(0, offsetY);
         return target;
     }
 
