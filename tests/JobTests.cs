@@ -161,6 +161,7 @@ public class JobTests
         Play play = new Play().Battle();
         GameObject barrel = Play.Place("barrel", 2, 0.5f);
         play.RunUntil(() => barrel == null, 12);
+        int level = Movement.LevelCounter, threshold = Threshold();
         foreach (GameObject xp in Play.Clones("xp").Concat(Play.Clones("bigxp")).ToArray())
         {
             if (xp != null)
@@ -169,12 +170,17 @@ public class JobTests
             }
         }
         play.Do("run 0.1");
-        Assert.Equal("2", Play.Text("LevelDisplay"));
+        Assert.Equal((level + 1).ToString(), Play.Text("LevelDisplay"));
         Assert.Equal(0, Time.timeScale);
         Assert.Matches("playing: .*LevelUP", play.Do("show"));
         Assert.Equal(3, new[] { "UpTitle1", "UpTitle2", "UpTitle3" }.Select(Play.Text).Distinct().Count());
         Assert.Null(GameObject.Find("Pause"));
-        Assert.EndsWith("/11", Play.Text("XpDisplay"));
+        Assert.True(Threshold() > threshold);
+    }
+
+    static int Threshold()
+    {
+        return int.Parse(Play.Text("XpDisplay").Split('/')[1]);
     }
 
     [Fact]
@@ -383,8 +389,10 @@ public class JobTests
     public void SoundPlaysWhereItHappensThenGoes()
     {
         Play play = new Play().Battle();
+        Movement.xprange = 3;
         Movement.SpawnXP(1, Play.Player.transform.position);
-        play.Do("run 0.1");
+        GameObject xp = Play.Clones("xp").Single();
+        play.RunUntil(() => xp == null, 1);
         AudioSource source = Object.FindObjectsOfType<AudioSource>().Single(s => s.clip != null && s.clip.name == "XpPickup");
         Assert.True(source.isPlaying);
         Assert.Equal(0.2f, source.volume);

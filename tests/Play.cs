@@ -18,6 +18,11 @@ public class Play
 
     public Play()
     {
+        // The last test's scene runs no more: its scene load would only come at the end of the next frame
+        foreach (GameObject left in Object.FindObjectsOfType<GameObject>())
+        {
+            left.SetActive(false);
+        }
         MainButtons.difficulty = 2;
         MainButtons.speed = 3;
         MainButtons.LowQuality = false;

@@ -54,6 +54,20 @@ public class RuleTests
     }
 
     [Fact]
+    public void LevelThresholdGrowsByATenthRoundedDownThenLessPast50()
+    {
+        Play play = new Play().Battle();
+        List<int> thresholds = new List<int>();
+        for (int i = 0; i < 24; i++)
+        {
+            play.Upgrade(1, 2);
+            play.Do("run 0.02");
+            thresholds.Add(int.Parse(Play.Text("XpDisplay").Split('/')[1]));
+        }
+        Assert.Equal(new[] { 11, 12, 13, 14, 15, 16, 17, 18, 19, 20, 22, 24, 26, 28, 30, 33, 36, 39, 42, 46, 50, 55, 59, 64 }, thresholds);
+    }
+
+    [Fact]
     public void CritAndDefenceShapeDamage()
     {
         Movement.critmultiplier = 2.5f;
