@@ -120,19 +120,22 @@ public class JobTests
     {
         Play play = new Play().Battle();
         Movement.TakeDamage(30);
-        play.Do("run 2");
+        play.Wait(2);
         Assert.InRange(Movement.health, 71, 72);
         Movement.regen = 0.01f;
-        play.Do("run 1");
+        play.Wait(1);
         float health = Movement.health;
-        play.Do("press C", "run 0.5");
+        play.Do("press C");
+        play.Wait(0.5f);
         Assert.True(GameObject.Find("HealthGainParticlesActive").activeSelf);
-        play.Do("run 1.2", "press C", "run 1");
+        play.Wait(1.2f);
+        play.Do("press C");
+        play.Wait(1);
         Assert.Equal(health + 10, Movement.health);
         GameObject apple = Play.Place("apple", 3, 0);
-        play.WalkTo(apple.transform.position);
-        Assert.Equal(health + 20, Movement.health);
-        Assert.True(apple == null);
+        play.Do("move 1 0");
+        play.RunUntil(() => apple == null, 1);
+        Assert.Equal(health + 10 + Mathf.Round(Movement.maxhealth / 10), Movement.health);
     }
 
     [Fact]

@@ -125,6 +125,13 @@ public class Play
         Assert.True(done());
     }
 
+    // Plays that many seconds of the battle's time, taking the first offer at each level-up
+    public void Wait(float seconds)
+    {
+        float end = TimeManager.time + seconds - 0.001f;
+        RunUntil(() => TimeManager.time >= end, seconds + 1);
+    }
+
     // Walks with the movement axes until the player stands at the target
     public void WalkTo(Vector3 target)
     {
