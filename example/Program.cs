@@ -7,9 +7,9 @@ using System.IO;
 using System.Linq;
 using TMPro;
 using UnityEngine;
-using Object = UnityEngine.Object;
 using UnityEngine.Rendering.Universal;
 using UnityEngine.SceneManagement;
+using Object = UnityEngine.Object;
 
 public static class Program
 {
@@ -25,6 +25,7 @@ public class Session
     readonly TextWriter output;
     bool quit;
 
+    // Starts the game on its main screen
     public Session(TextWriter output)
     {
         this.output = output;
