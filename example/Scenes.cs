@@ -29,7 +29,7 @@ public static class Scenes
             Click("Play", menu.LoadGameSettings, menu.MainScreen.transform);
             Click("UpdateInfo", menu.ShowUpdateInfo, menu.MainScreen.transform);
             Click("Exit", menu.ExitGame, menu.MainScreen.transform);
-            Text("UpdateNotes", "What's new: lava rain, fire ring and a day and night cycle", menu.UpdateInfo1.transform);
+            Text("UpdateNotes", "Update info", menu.UpdateInfo1.transform);
             Add<highscore>(Make("highscore")).hiscore = Text("hiscore", "");
         }
         else if (scene.name == "NewGame")
