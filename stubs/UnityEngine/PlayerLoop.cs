@@ -208,8 +208,9 @@ namespace UnityEngine
             {
                 if (collider.enabled && !collider.destroyed && collider.gameObject.activeInHierarchy)
                 {
-                    live.Add((collider, collider.WorldCentre(), collider.WorldRadius()));
-                    widest = Math.Max(widest, collider.WorldRadius());
+                    float radius = collider.WorldRadius();
+                    live.Add((collider, collider.WorldCentre(), radius));
+                    widest = Math.Max(widest, radius);
                 }
             }
             live.Sort((p, q) => p.centre.x.CompareTo(q.centre.x));
