@@ -223,10 +223,13 @@ public class JobTests
         play.RunUntil(() => Play.Clones("dagger").Length > 0, 1);
         float x = Play.Player.transform.position.x;
         GameObject barrel = Play.Place("barrel", 6, 0);
+        CarrotAI carrot = Play.Place("carrot", 6, 0).GetComponent<CarrotAI>();
+        carrot.health = 1000;
         play.Do("run 0.3");
         Assert.Equal(3, Play.Clones("dagger").Length);
         Assert.All(Play.Clones("dagger"), d => Assert.True(d.transform.position.x > x + 1.3f));
         Assert.Contains(barrel.GetComponent<BarrelAI>().health, new[] { 47f, 44f, 41f, 38f });
+        Assert.Contains(carrot.health, new[] { 997f, 994f, 991f, 988f });
         Upgrading.upg[3, 5] = 4;
         play.RunUntil(() => Play.Clones("dagger").Length == 0, 3);
         play.RunUntil(() => Play.Clones("dagger").Length > 0, 3);
@@ -242,8 +245,12 @@ public class JobTests
         GameObject shot = Play.Clones("shot").Single();
         Vector3 ahead = shot.transform.position + shot.transform.up * 4 - Play.Player.transform.position;
         GameObject barrel = Play.Place("barrel", ahead.x, ahead.y);
+        CarrotAI carrot = Play.Place("carrot", 2 * ahead.x, 2 * ahead.y).GetComponent<CarrotAI>();
+        carrot.health = 1000;
         play.Do("run 0.3");
         Assert.True(barrel == null || barrel.GetComponent<BarrelAI>().health == 22);
+        play.RunUntil(() => carrot.health < 1000, 0.5f);
+        Assert.Contains(carrot.health, new[] { 972f, 944f });
     }
 
     [Fact]
@@ -259,8 +266,11 @@ public class JobTests
         Assert.All(drops, d => Assert.InRange(d.transform.position.y - player.y, 9, 12));
         Vector3 below = drops[0].transform.position + drops[0].transform.up * 3 - player;
         BarrelAI barrel = Play.Place("barrel", below.x, below.y).GetComponent<BarrelAI>();
+        CarrotAI carrot = Play.Place("carrot", drops[1].transform.position.x - player.x, drops[1].transform.position.y - player.y).GetComponent<CarrotAI>();
+        carrot.health = 1000;
         play.Do("run 0.4");
         Assert.True(barrel.health < 50 && (50 - barrel.health) % 0.5f == 0);
+        Assert.InRange(1000 - carrot.health, 0.5f, 5);
     }
 
     [Fact]
@@ -268,9 +278,14 @@ public class JobTests
     {
         Play play = new Play().Battle();
         Assert.Equal("UNLOCK FIRE RING", play.Upgrade(7, 1));
+        Movement.critchance = 0;
         BarrelAI barrel = Play.Place("barrel", 0, 0).GetComponent<BarrelAI>();
+        TofuAI tofu = Play.Place("tofu", 0, 0).GetComponent<TofuAI>();
+        CarrotAI carrot = Play.Place("carrot", 0, 0).GetComponent<CarrotAI>();
+        carrot.health = 1000;
         play.Do("run 1");
         Assert.True(50 - barrel.health >= 6 && (50 - barrel.health) % 1.5f == 0);
+        Assert.Equal((50 - barrel.health, 50 - barrel.health), (20 - tofu.health, 1000 - carrot.health));
         play.Do("move 1 0", "run 0.5");
         Vector3 ring = GameObject.Find("pulse").transform.position;
         Assert.Equal(Play.Player.transform.position.x + 0.05f, ring.x, 3);
@@ -329,6 +344,13 @@ public class JobTests
         play.RunUntil(() => DayNightCycleManager.time, 15);
         play.RunUntil(() => Light("map").intensity > 0.59f, 7);
         Assert.Equal((1f, 1f, 0.5f), (Light("Sun").color.g, Light("Sun").color.b, Light("Sun").intensity));
+        // A run that ends at night: the next one starts by day
+        play.RunUntil(() => !DayNightCycleManager.time, 21);
+        Movement.defence = 0;
+        Movement.TakeDamage(1000);
+        play.Do("run 0.1");
+        play.Battle();
+        Assert.True(DayNightCycleManager.time);
     }
 
     static UnityEngine.Rendering.Universal.Light2D Light(string name)

@@ -93,12 +93,14 @@ public class Play
         return Object.FindObjectsOfType<GameObject>().Where(o => o.name == name + "(Clone)").ToArray();
     }
 
-    // A copy of one of the map's templates, placed as NdMapGenerator places them
+    // A copy of one of the map's templates or the waves' enemies, placed as NdMapGenerator and EnemyManager place them
     public static GameObject Place(string template, float dx, float dy)
     {
-        NdMapGenerator map = Object.FindObjectsOfType<NdMapGenerator>()[0];
-        GameObject original = (GameObject)typeof(NdMapGenerator).GetField(template).GetValue(map);
-        return Object.Instantiate(original, Player.transform.position + new Vector3(dx, dy, 0), Quaternion.identity);
+        Component owner = typeof(NdMapGenerator).GetField(template) != null ? Object.FindObjectsOfType<NdMapGenerator>()[0] : Object.FindObjectsOfType<EnemyManager>()[0];
+        GameObject original = (GameObject)owner.GetType().GetField(template).GetValue(owner);
+        GameObject placed = Object.Instantiate(original, Player.transform.position + new Vector3(dx, dy, 0), Quaternion.identity);
+        placed.SetActive(true);
+        return placed;
     }
 
     // A level-up whose first offer is the given upgrade; returns its title and clicks it

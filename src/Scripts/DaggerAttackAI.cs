@@ -40,7 +40,7 @@ public class DaggerAttackAI : MonoBehaviour
         {
             SoundFXManager.instance.PlaySoundFXClip(EnemyHurt, transform, 0.1f);
             CarrotAI ennemy = collision.gameObject.GetComponent<CarrotAI>();
-            ennemy.health -= AttackController.OrbitDamage * Movement.crit();
+            ennemy.health -= AttackController.DaggerDamage * Movement.crit();
             StartCoroutine(Movement.DamageTaken(collision.gameObject));
         }
     }

@@ -26,7 +26,7 @@ public class FirePulseAI : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        if (collision.gameObject.tag == "LootBox" || collision.gameObject.tag == "BigLootBox" || collision.gameObject.tag == "Enemy")
+        if (collision.gameObject.tag == "LootBox" || collision.gameObject.tag == "BigLootBox" || collision.gameObject.tag == "Enemy" || collision.gameObject.tag == "SmallEnemy" || collision.gameObject.tag == "BigEnemy")
         {
             enemies.Add(collision.gameObject);
         }
@@ -34,7 +34,7 @@ public class FirePulseAI : MonoBehaviour
 
     private void OnTriggerExit2D(Collider2D collision)
     {
-        if (collision.gameObject.tag == "LootBox" || collision.gameObject.tag == "BigLootBox" || collision.gameObject.tag == "Enemy")
+        if (collision.gameObject.tag == "LootBox" || collision.gameObject.tag == "BigLootBox" || collision.gameObject.tag == "Enemy" || collision.gameObject.tag == "SmallEnemy" || collision.gameObject.tag == "BigEnemy")
         {
             enemies.Remove(collision.gameObject);
         }
@@ -71,7 +71,7 @@ public class FirePulseAI : MonoBehaviour
             else if (enemy.gameObject.tag == "BigEnemy")
             {
                 CarrotAI ennemy = enemy.gameObject.GetComponent<CarrotAI>();
-                ennemy.health -= AttackController.OrbitDamage * Movement.crit();
+                ennemy.health -= AttackController.FirePulseDamage * Movement.crit();
                 StartCoroutine(Movement.DamageTaken(enemy.gameObject));
             }
         }

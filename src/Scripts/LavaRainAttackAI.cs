@@ -31,7 +31,7 @@ public class LavaRainAttackAI : MonoBehaviour
         else if (collision.gameObject.tag == "BigEnemy")
         {
             CarrotAI ennemy = collision.gameObject.GetComponent<CarrotAI>();
-            ennemy.health -= AttackController.OrbitDamage * Movement.crit();
+            ennemy.health -= AttackController.RainDamage * Movement.crit();
             StartCoroutine(Movement.DamageTaken(collision.gameObject));
         }
     }

@@ -40,7 +40,7 @@ public class PowerShotAttackAI : MonoBehaviour
         else if (collision.gameObject.tag == "BigEnemy")
         {
             CarrotAI ennemy = collision.gameObject.GetComponent<CarrotAI>();
-            ennemy.health -= AttackController.OrbitDamage * Movement.crit();
+            ennemy.health -= AttackController.ShotDamage * Movement.crit();
             StartCoroutine(Movement.DamageTaken(collision.gameObject));
         }
     }

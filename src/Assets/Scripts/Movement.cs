@@ -43,6 +43,7 @@ public class Movement : MonoBehaviour
     public AudioClip LevelUP;
     public static bool IsUpgrading = false;
     public bool DoDash = false;
+    bool DashPressed = false; // Space read in Update, taken by the next FixedUpdate
     public static float DashCooldown = 3f;
     public static float DashSpeed = 2f, DashDuration = 0.2f;
     public float techspeed;
@@ -112,6 +113,7 @@ public class Movement : MonoBehaviour
         {
             StartCoroutine(Heal());
         }
+        if (Input.GetKeyDown(KeyCode.Space)&&Time.timeScale>0)DashPressed = true;
         if (DoHeal == false)HealthGainParticles.SetActive(true);
         else HealthGainParticles.SetActive(false);
     }
@@ -303,9 +305,9 @@ public class Movement : MonoBehaviour
     {
         FullDisplay.SetText("Fire Ring Size: "+ring.transform.localScale.x+"\nFire Ring Power: "+AttackController.FirePulsePower+"\nFire Ring Damage: "+AttackController.FirePulseDamage+"\n\nRain Size: "+rain.transform.localScale.x+"\nRain Intensity: "+AttackController.RainPower*10+"drops/s\nRain speed: "+AttackController.RainSpeed+"m/s\nRain damage: "+AttackController.RainDamage+"\n\nShot size: "+Shot.transform.localScale.x+"\nShot Cooldown: "+AttackController.ShotCooldown+"s\nShot Amount: "+AttackController.ShotAmount+"\nShot Damage: "+AttackController.ShotDamage+"\n\nDagger Directions: "+AttackController.DaggerDirection+"\nDagger Pulses: "+AttackController.DaggerAmount+"\nDagger Cooldown: "+decimal.Round((decimal)AttackController.DaggerCooldown, 2)+"s\nDagger Damage: "+decimal.Round((decimal)AttackController.DaggerDamage, 2)+"\n\nOrb Count: "+(Upgrading.upg[2,4]+1)+"\nOrb Speed: "+decimal.Round((decimal)AttackController.OrbitSpeed, 2)+"m/s\nOrb Size: "+decimal.Round((decimal)BaseAttack.transform.localScale.x, 2)+"\nOrb Damage: "+AttackController.OrbitDamage+"\n",true);
         StatDisplay.SetText("Speed: "+decimal.Round((decimal)speed, 2)+"m/s\n\nRegen: "+regen+"hp/s\n\nMax Health: "+maxhealth+"hp\n\nCrit Chance : "+decimal.Round((decimal)critchance,2)+"%\n\nCrit Multiplier : "+decimal.Round((decimal)critmultiplier,2)+"x\n\nDefence: "+defence+"\n\nMagnetism: "+xprange+" m",true);
-        XpDisplay.SetText("Xp: "+xpcount+"/"+LevelThreshold,true);
+        if (XpDisplay != null)XpDisplay.SetText("Xp: "+xpcount+"/"+LevelThreshold,true);
         string hpc = health+""; 
-        HpDisplay.SetText(hpc,true);
+        if (HpDisplay != null)HpDisplay.SetText(hpc,true);
         string lvc = LevelCounter+"";
         LevelDisplay.SetText(lvc,true);
         if (LevelCounter>=1000)
@@ -334,12 +336,13 @@ public class Movement : MonoBehaviour
     {
         float MoveHorizontal = Input.GetAxis("Horizontal");
         float MoveVertical = Input.GetAxis("Vertical");
-        if (Input.GetKeyDown(KeyCode.Space)&&!DoDash)
+        if (DashPressed&&!DoDash)
         {
             DoDash = true;
             techspeed = speed * DashSpeed;
             StartCoroutine(StopDash());
         }
+        DashPressed = false;
         if (MoveVertical>0){PlayerBack.SetActive(true);}
         else PlayerBack.SetActive(false);
         Vector3 MoveVelocity = new Vector3(MoveHorizontal, MoveVertical,0.0f);

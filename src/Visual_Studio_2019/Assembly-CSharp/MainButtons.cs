@@ -86,6 +86,7 @@ public class MainButtons : MonoBehaviour
         Movement.HealthCooldown = 15;
         TimeManager.time = 0.5f;
         EnemyManager.waves = 0;
+        DayNightCycleManager.time = true;
         Movement.xpcount = 0;
         Movement.LevelCounter = 1;
         SceneManager.LoadScene("Loading", LoadSceneMode.Single);
