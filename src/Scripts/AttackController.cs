@@ -210,9 +210,9 @@ public class AttackController : MonoBehaviour
 
     private void OrbRotating(GameObject obj)
     {
-        Vector3 transform = player.transform.position;
-        transform.y += 0.5f;
-        obj.transform.position = transform;
+        Vector3 position = player.transform.position;
+        position.y += 0.5f;
+        obj.transform.position = position;
         obj.transform.rotation *= Quaternion.Euler(0, 0, 60 * OrbitSpeed * Time.deltaTime);
     }
 
@@ -280,7 +280,7 @@ public class AttackController : MonoBehaviour
                     attack.SetActive(true);
                     float time = Random.Range(1f, 2.5f);
                     StartCoroutine(DestroyObj(attack, time));
-                    StartCoroutine(kok(time));
+                    StartCoroutine(DecreaseDrops(time));
                     StartCoroutine(MoveRain(attack));
                 }
             }
@@ -303,7 +303,7 @@ public class AttackController : MonoBehaviour
         }
     }
 
-    public IEnumerator kok(float time)
+    public IEnumerator DecreaseDrops(float time)
     {
         yield return new WaitForSeconds(time);
         drops--;

@@ -30,56 +30,56 @@ public class EnemyManager : MonoBehaviour
     public IEnumerator DisplayWave()
     {
         yield return new WaitForSeconds(2f);
-        Color VictimColor = wavedisplay.faceColor;
-        VictimColor.a = 0;
-        wavedisplay.faceColor = VictimColor;
+        Color WaveColor = wavedisplay.faceColor;
+        WaveColor.a = 0;
+        wavedisplay.faceColor = WaveColor;
         wavedisplay.SetText("You have " + wavetimes + " seconds. Prepare!");
         for (int i = 0; i < 11; i++)
         {
-            while (VictimColor.a < 1)
+            while (WaveColor.a < 1)
             {
-                VictimColor.a += 0.01f;
-                wavedisplay.faceColor = VictimColor;
+                WaveColor.a += 0.01f;
+                wavedisplay.faceColor = WaveColor;
                 yield return new WaitForSeconds(0.008f);
             }
-            while (VictimColor.a > 0.25f)
+            while (WaveColor.a > 0.25f)
             {
-                VictimColor.a -= 0.01f;
-                wavedisplay.faceColor = VictimColor;
+                WaveColor.a -= 0.01f;
+                wavedisplay.faceColor = WaveColor;
                 yield return new WaitForSeconds(0.008f);
             }
         }
-        while (VictimColor.a > 0)
+        while (WaveColor.a > 0)
         {
-            VictimColor.a -= 0.01f;
-            wavedisplay.faceColor = VictimColor;
+            WaveColor.a -= 0.01f;
+            wavedisplay.faceColor = WaveColor;
             yield return new WaitForSeconds(0.008f);
         }
-        VictimColor.a = 0;
-        wavedisplay.faceColor = VictimColor;
+        WaveColor.a = 0;
+        wavedisplay.faceColor = WaveColor;
     }
     public IEnumerator FlickWaves()
     {
-        Color VictimColor = wavedisplay.faceColor;
+        Color WaveColor = wavedisplay.faceColor;
         for (int i = 0; i < 6; i++)
         {
-            while (VictimColor.a < 1)
+            while (WaveColor.a < 1)
             {
-                VictimColor.a += 0.01f;
-                wavedisplay.faceColor = VictimColor;
+                WaveColor.a += 0.01f;
+                wavedisplay.faceColor = WaveColor;
                 yield return new WaitForSeconds(0.008f);
             }
-            while (VictimColor.a > 0.25f)
+            while (WaveColor.a > 0.25f)
             {
-                VictimColor.a -= 0.01f;
-                wavedisplay.faceColor = VictimColor;
+                WaveColor.a -= 0.01f;
+                wavedisplay.faceColor = WaveColor;
                 yield return new WaitForSeconds(0.008f);
             }
         }
-        while (VictimColor.a > 0)
+        while (WaveColor.a > 0)
         {
-            VictimColor.a -= 0.01f;
-            wavedisplay.faceColor = VictimColor;
+            WaveColor.a -= 0.01f;
+            wavedisplay.faceColor = WaveColor;
             yield return new WaitForSeconds(0.008f);
         }
     }
@@ -94,10 +94,10 @@ public class EnemyManager : MonoBehaviour
             StartCoroutine(FlickWaves());
             DidTutorialEnd = true;
             addtime += wavetimes;
-            StartCoroutine(Wave1());
+            StartCoroutine(SpawnWave());
         }
     }
-    IEnumerator Wave1()
+    IEnumerator SpawnWave()
     {
         waves++;
         {

@@ -406,9 +406,9 @@ public class Movement : MonoBehaviour
 
     public static void SpawnXP(int amount,Vector3 pos)
     {
-        int X = amount%5;
-        int XX = amount/5;
-        for (int i=1;i<=X;i++)
+        int SmallCount = amount%5;
+        int BigCount = amount/5;
+        for (int i=1;i<=SmallCount;i++)
         {
             float a;
             float b;
@@ -417,7 +417,7 @@ public class Movement : MonoBehaviour
             GameObject newxp = Instantiate(xp,new Vector3(pos.x+a,pos.y+b,-0.6f),xp.transform.rotation);
             newxp.SetActive(true);
         }
-        for (int i=1;i<=XX;i++)
+        for (int i=1;i<=BigCount;i++)
         {
             float a;
             float b;
