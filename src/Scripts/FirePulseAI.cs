@@ -16,8 +16,7 @@ public class FirePulseAI : MonoBehaviour
             StartCoroutine(DoDamage());
         }
         
-        Vector3 position = transform.position;
-        position = player.transform.position;
+        Vector3 position = player.transform.position;
         position.y -= Upgrading.ringoffset;
         position.x += 0.05f;
         position.z = 0.01f;

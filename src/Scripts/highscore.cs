@@ -9,9 +9,9 @@ public class highscore : MonoBehaviour
     void Update()
     {
         int highscore = PlayerPrefs.GetInt("highscore", 0);
-        if (Mathf.Min(EnemyManager.waves - 1) > highscore)
+        if (EnemyManager.waves - 1 > highscore)
         {
-            highscore = Mathf.Min(EnemyManager.waves - 1);
+            highscore = EnemyManager.waves - 1;
         }
         PlayerPrefs.SetInt("highscore", highscore);
         if (MainButtons.plays > 0)

@@ -209,14 +209,9 @@ namespace UnityEngine
             return a > b ? a : b;
         }
 
-        public static int Min(params int[] values)
+        public static int Min(int a, int b)
         {
-            int least = values[0];
-            foreach (int value in values)
-            {
-                least = Math.Min(least, value);
-            }
-            return least;
+            return a < b ? a : b;
         }
 
         public static float Round(float f)

@@ -15,7 +15,7 @@ public class Movement : MonoBehaviour
     public static float maxhealth = 60f + MainButtons.difficulty * 20;
     public static float critmultiplier = 2f;
     public static float critchance = 1f;
-    public static float regen = 0.8f + (float) (MainButtons.difficulty / 10f);
+    public static float regen = 0.8f + MainButtons.difficulty / 10f;
     public static float defence = 0f;
     public static float xprange = 1.5f;
     public static float xpcount = 0;
@@ -306,10 +306,8 @@ public class Movement : MonoBehaviour
         FullDisplay.SetText("Fire Ring Size: "+ring.transform.localScale.x+"\nFire Ring Power: "+AttackController.FirePulsePower+"\nFire Ring Damage: "+AttackController.FirePulseDamage+"\n\nRain Size: "+rain.transform.localScale.x+"\nRain Intensity: "+AttackController.RainPower*10+"drops/s\nRain speed: "+AttackController.RainSpeed+"m/s\nRain damage: "+AttackController.RainDamage+"\n\nShot size: "+Shot.transform.localScale.x+"\nShot Cooldown: "+AttackController.ShotCooldown+"s\nShot Amount: "+AttackController.ShotAmount+"\nShot Damage: "+AttackController.ShotDamage+"\n\nDagger Directions: "+AttackController.DaggerDirection+"\nDagger Pulses: "+AttackController.DaggerAmount+"\nDagger Cooldown: "+decimal.Round((decimal)AttackController.DaggerCooldown, 2)+"s\nDagger Damage: "+decimal.Round((decimal)AttackController.DaggerDamage, 2)+"\n\nOrb Count: "+(Upgrading.upg[2,4]+1)+"\nOrb Speed: "+decimal.Round((decimal)AttackController.OrbitSpeed, 2)+"m/s\nOrb Size: "+decimal.Round((decimal)BaseAttack.transform.localScale.x, 2)+"\nOrb Damage: "+AttackController.OrbitDamage+"\n",true);
         StatDisplay.SetText("Speed: "+decimal.Round((decimal)speed, 2)+"m/s\n\nRegen: "+regen+"hp/s\n\nMax Health: "+maxhealth+"hp\n\nCrit Chance : "+decimal.Round((decimal)critchance,2)+"%\n\nCrit Multiplier : "+decimal.Round((decimal)critmultiplier,2)+"x\n\nDefence: "+defence+"\n\nMagnetism: "+xprange+" m",true);
         if (XpDisplay != null)XpDisplay.SetText("Xp: "+xpcount+"/"+LevelThreshold,true);
-        string hpc = health+""; 
-        if (HpDisplay != null)HpDisplay.SetText(hpc,true);
-        string lvc = LevelCounter+"";
-        LevelDisplay.SetText(lvc,true);
+        if (HpDisplay != null)HpDisplay.SetText(health+"",true);
+        LevelDisplay.SetText(LevelCounter+"",true);
         if (LevelCounter>=1000)
         LevelDisplay.fontSize=16;
         else if (LevelCounter>=100)LevelDisplay.fontSize=19;
